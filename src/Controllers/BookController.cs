@@ -1,0 +1,152 @@
+using BookStore2.Models.EntityModel;
+using BookStore2.Models.ViewModel;
+using System.Linq;
+using System.Web;
+using System.Web.Mvc;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using BookStore2.Models;
+
+namespace BookStore2.Controllers
+{
+    public class BookController : Controller
+    {
+        private IndexModel idex = new IndexModel();
+        private AdminBookModel cb = new AdminBookModel();
+        private BookStoreModel db = new BookStoreModel();
+        SessionManagement ss = new SessionManagement();
+        // GET: Book
+        public ActionResult Index()
+        {
+            if (ss.UserLogin != null)
+            {
+                if (ss.UserLogin.RollID == 3)
+                {
+                    return View(db.Books.ToList());
+                }
+            }
+            return RedirectToAction("Index", "Home");
+        }
+        public Book ProductDetail(int id)
+        {
+            Book book;
+            book = db.Books.Where(b => b.BookID == id).FirstOrDefault();
+            Book book2 = new Book();
+            book2 = book;
+            return book;
+        }
+        public ActionResult Details(int id)
+        {
+            idex.BookDetail = ProductDetail(id);
+            return View(idex);
+        }
+        public ActionResult Create()
+        {
+            if (ss.UserLogin != null)
+            {
+                if (ss.UserLogin.RollID == 3)
+                {
+                    List<Category> category = db.Categories
+                                           .Where(c => c.Status == true).ToList();
+                    List<Author> author = db.Authors
+                                            .Where(a => a.Status == true).ToList();
+                    AdminBookModel listauthorcategory = new AdminBookModel
+                    {
+                        _Authors = author.Select(x => new SelectListItem
+                        {
+                            Value = x.AuthorID.ToString(),
+                            Text = x.AuthorName,
+                        }),
+                        _Categories = category.Select(x => new SelectListItem
+                        {
+                            Value = x.CategoryID.ToString(),
+                            Text = x.CategoryName,
+                        }),
+                    };
+                    return View(listauthorcategory);
+                }
+            }
+            return RedirectToAction("Index", "Home");
+        }
+
+        [HttpPost]
+        public ActionResult Create(AdminBookModel books, HttpPostedFileBase file)
+        {
+
+            Book book = books.book;
+            //  save image
+            var fileName = Path.GetFileName(file.FileName);
+            books.book.Img = fileName;
+            string _path = Path.Combine(Server.MapPath("~/img/products"), fileName);
+            file.SaveAs(_path);
+
+            db.Books.Add(book);
+            db.SaveChanges();
+            return RedirectToAction("Index");
+        }
+        public IEnumerable<SelectListItem> GetAuthor(int id)
+        {
+
+            IEnumerable<Author> authors = db.Authors.Where(a => a.Status == true).ToList();
+
+            return authors.OrderBy(author => author.AuthorName)
+                             .Select(author => new SelectListItem
+                             {
+                                 Selected = (author.AuthorID == id),
+                                 Value = author.AuthorID.ToString(),
+                                 Text = author.AuthorName,
+                             });
+        }
+        public IEnumerable<SelectListItem> GetCategory(int id)
+        {
+            IEnumerable<Category> categories = db.Categories
+                                              .Where(c => c.Status == true).ToList();
+            return categories.OrderBy(category => category.CategoryName)
+                            .Select(category => new SelectListItem
+                            {
+                                Selected = (category.CategoryID == id),
+                                Value = category.CategoryID.ToString(),
+                                Text = category.CategoryName,
+                            });
+        }
+
+        public ActionResult Edit(int id)
+        {
+            if (ss.UserLogin != null)
+            {
+                if (ss.UserLogin.RollID == 3)
+                {
+                    cb.book = db.Books.Find(id);
+                    List<Category> category = db.Categories
+                                         .Where(c => c.Status == true).ToList();
+                    List<Author> author = db.Authors
+                                            .Where(a => a.Status == true).ToList();
+                    cb._Authors = GetAuthor(cb.book.AuthorID);
+                    cb._Categories = GetCategory(cb.book.CategoryID);
+
+                    return View(cb);
+                }
+            }
+            return RedirectToAction("Index", "Home");
+        }
+
+        [HttpPost]
+        public ActionResult Edit([Bind(Exclude = "ID")] AdminBookModel books)
+        {
+            Book book = books.book;
+            db.Entry(book).State = System.Data.Entity.EntityState.Modified;
+            db.SaveChanges();
+            return RedirectToAction("Index");
+        }
+
+
+        public ActionResult Delete(int id)
+        {
+            Book book = db.Books.Find(id);
+            db.Books.Remove(book);
+            db.SaveChanges();
+            return RedirectToAction("Index");
+        }
+    }
+}

@@ -1,0 +1,311 @@
+using BookStore2.Models.EntityModel;
+using BookStore2.Models.ViewModel;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web;
+using System.Web.Mvc;
+
+namespace BookStore2.Controllers
+{
+    public class HomeController : Controller
+    {
+        IndexModel model = new IndexModel();
+        BookStoreModel db = new BookStoreModel();
+        Models.SessionManagement ss = new Models.SessionManagement();
+        private List<Book> _ListAllBooks()
+        {
+            List<Book> lst = new List<Book>();
+            var rs = from pr in db.Books
+                     where pr.Status == true
+                     select pr;
+            lst = rs.ToList();
+            return lst;
+        }
+        private List<Category> _ListAllCategory()
+        {
+            List<Category> lstCat = new List<Category>();
+            var rs = from c in db.Categories where c.Status == true select c;
+            lstCat = rs.ToList();
+            if (ss.UserLogin == null)
+            {
+                model.UserLogin = "";
+            }
+            else
+            {
+                model.UserLogin = ss.UserLogin.Username;
+            }
+
+            return lstCat;
+        }
+
+        private List<Book> _ListBooksBestSeller()
+        {
+            List<Book> lstBookSeller = new List<Book>();
+            var rs = from pr in db.Books
+                     where pr.Status == true && pr.BestSeller == true
+                     select pr;
+            lstBookSeller = rs.ToList();
+            return lstBookSeller;
+        }
+
+        private List<Book> _ListNewBooks()
+        {
+            List<Book> lstBookNew = new List<Book>();
+            var rs = from pr in db.Books
+                     where pr.Status == true && pr.NewArrival == true
+                     select pr;
+            lstBookNew = rs.ToList();
+            return lstBookNew;
+        }
+
+        private List<Book> _ListBooksByCategory(int id)
+        {
+            List<Book> lstBook = new List<Book>();
+            var rs = from cat in db.Categories
+                     from b in db.Books
+                     where cat.CategoryID == id && b.Categories.CategoryID == cat.CategoryID
+                     select b;
+            lstBook = rs.ToList();
+            return lstBook;
+        }
+
+        private Book _ProductDetail(int id)
+        {
+            Book bok = (from b in db.Books
+                        where b.BookID == id
+                        select b).FirstOrDefault();
+            Book CategoryDetail = new Book();
+            CategoryDetail = bok;
+            return bok;
+        }
+
+        private int _RegistedMailUser(string email, string address, string phone)
+        {
+            User us = (from u in db.Users
+                       where u.Email == email
+                       select u).FirstOrDefault();
+            if(us == null)
+            {
+                User u = new User();
+                u.Address = address;
+                u.Email = email;
+                u.Phone = phone;
+                u.RollID = 1;
+                u.Password = "1111";
+                u.ConfirmPassword = "1111";
+                db.Users.Add(u);
+                db.SaveChanges();
+
+                return u.UserID;
+            }
+            else
+            {
+                int ids = us.UserID;
+                us.Phone = phone;
+                return ids;
+            }
+        }
+
+        private void _PayOrder(string email, string address, string phone)
+        {
+            if(ss.ListOrder != null)
+            {
+                Order o = new Order();
+                o.UserID = _RegistedMailUser(email, address, phone);
+                o.DateOrder = DateTime.Now;
+                o.StatusOrderID = 1;
+                o.ShippingAdress = address;
+                int total = 0;
+                foreach(OrderDetail item in ss.ListOrder)
+                {
+                    OrderDetail itemMoney = item;
+                    Book bookPrice = db.Books.Where(x => x.BookID == itemMoney.BookID).FirstOrDefault();
+                    total += (int)itemMoney.Quantity * (int)bookPrice.Price;
+                }
+                o.Total = total;
+                db.Orders.Add(o);
+                db.SaveChanges();
+                int max = (from or in db.Orders
+                          orderby or.OrderID descending
+                          select or.OrderID).First();
+                int odID = max;
+                foreach(OrderDetail item in ss.ListOrder)
+                {
+                    OrderDetail itemOrder = item;
+                    itemOrder.OrderID = odID;
+                    itemOrder.Books = null;
+                    itemOrder.Order = null;
+                    db.OrderDetails.Add(itemOrder);
+                    db.SaveChanges();
+                }
+            }
+            ss.ListOrder = null;
+        }
+        // GET: Home
+        public ActionResult Index()
+        {
+            model.ListBooks = _ListAllBooks();
+            model.ListCategories = _ListAllCategory();
+            return View(model);
+        }
+
+        public ActionResult NewArrivals()
+        {
+            model.ListCategories = _ListAllCategory();
+            model.ListBooks = _ListNewBooks();
+            return View("Index", model);
+        }
+
+        public ActionResult BestSeller()
+        {
+            model.ListCategories = _ListAllCategory();
+            model.ListBooks = _ListBooksBestSeller();
+            return View("Index", model);
+        }
+
+        public ActionResult ListBooksByCategory(int id)
+        {
+            model.ListCategories = _ListAllCategory();                      
+            model.ListBooks = _ListBooksByCategory(id);
+            return View("Index", model);
+        }
+
+        public ActionResult DetailProduct(int id)
+        {
+            model.ListCategories = _ListAllCategory();
+            model.BookDetail = _ProductDetail(id);
+            return View(model);
+        }
+
+        public ActionResult ShoppingCart()
+        {
+            model.ListCategories = _ListAllCategory();
+            ss = new Models.SessionManagement();
+            List<OrderDetail> ls = new List<OrderDetail>();
+            if(ss.ListOrder != null)
+            {
+                foreach (OrderDetail item in ss.ListOrder)
+                {
+                    Book b = db.Books.Where(x => x.BookID == item.BookID).FirstOrDefault();
+                    var od = new OrderDetail();
+                    od.Books = b;
+                    od.Quantity = item.Quantity;
+                    ls.Add(od);
+                }              
+            }
+            model.ListOrderDetail = ls;
+            if (ss.UserLogin != null)
+            {
+                ViewBag.UserEmail = ss.UserLogin.Email;
+            }
+            // Nếu chưa đăng nhập
+            else
+            {
+                ViewBag.UserEmail = "";
+            }
+            return View(model);
+        }
+
+        public ActionResult AddToCart(IndexModel model)
+        {
+            int quan = model.quantity;
+            if (quan < 2)
+            {
+                quan = 1;
+            }
+            else if (quan > 20)
+            {
+                quan = 20;
+            }
+            if(ss.ListOrder == null)
+            {
+                ss.ListOrder = new List<OrderDetail>();
+                var it = new OrderDetail();
+                it.BookID = model.BookDetail.BookID;
+                it.Books = model.BookDetail;
+                it.Quantity = quan;
+                ss.ListOrder.Add(it);
+            }
+            else
+            {
+                int check = -1;          
+                foreach(OrderDetail item in ss.ListOrder)
+                {
+                    if (item.BookID == model.BookDetail.BookID)
+                    {
+                        check = item.BookID;
+                        if(item.Quantity + quan > 20)
+                        {
+                            item.Quantity = 20;
+                        }
+                        else
+                        {
+                            item.Quantity += quan;
+                        }
+                                             
+                    }
+                }
+                if(check == -1)
+                {
+                    var it = new OrderDetail();
+                    it.BookID = model.BookDetail.BookID;
+                    it.Books = model.BookDetail;
+                    it.Quantity = quan;
+                    ss.ListOrder.Add(it);
+                }
+            }
+     
+            return RedirectToAction("ShoppingCart");
+        }
+
+       
+        public ActionResult OrderProduct(FormCollection collection)
+        {
+            // update order and orderdetails
+            String email = collection["email"];
+            String address = collection["txtAddress"];
+            String phone = collection["txtPhone"];
+            _PayOrder(email, address, phone);
+            return View("CompletedPaychart");
+        
+        }
+
+        public ActionResult DeleteProduct(int id)
+        {
+            OrderDetail od = ss.ListOrder.Where(item => item.BookID == id).FirstOrDefault();
+            ss.ListOrder.Remove(od);
+            return RedirectToAction("ShoppingCart");
+        }
+
+        public ActionResult SaveProduct(FormCollection colection)
+        {
+            int id = int.Parse(colection["item.Books.BookID"]);
+            int quantity = int.Parse(colection["item.Quantity"]);
+            OrderDetail od = ss.ListOrder.Where(item => item.Books.BookID == id).FirstOrDefault();
+            od.Quantity = quantity;
+            return RedirectToAction("ShoppingCart");
+        }
+
+        public ActionResult SearchBook(String textsearch)
+        {
+            model.ListCategories = _ListAllCategory();
+            List<Book> lstBook = new List<Book>();
+            var rs = from b in db.Books
+                     where b.BookName.Contains(textsearch)
+                     || b.Description.Contains(textsearch)
+                     || b.Authors.AuthorName.Contains(textsearch)
+                     || b.Authors.Description.Contains(textsearch)
+                     select b;
+            lstBook = rs.ToList();
+            model.ListBooks = lstBook;              
+            return View("Index", model);
+        }
+
+        public ActionResult CompletedPaychart()
+        {
+            return View();
+        }
+
+    }
+}

@@ -1,0 +1,187 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web;
+using System.Web.Mvc;
+using BookStore2.Models;
+using System.Data.Entity;
+using BookStore2.Models.EntityModel;
+
+namespace BookStore2.Controllers
+{
+    public class UserController : Controller
+    {
+        //GET: /User/
+
+        SessionManagement ss = new SessionManagement();
+        BookStoreModel db = new BookStoreModel();
+
+        private List<User> _GetListActiveRoll()
+        {
+            var query = from u in db.Users select u ;
+
+            var item = query.ToList<User>();
+           
+            return item;
+        }
+
+
+        public ActionResult Index()
+        {
+            if (ss.UserLogin != null)
+            {
+                if (ss.UserLogin.RollID == 3)
+                {
+
+
+                    var query = from u in db.Users select u;
+                    List<User> user = new List<User>();
+
+                    user = query.ToList<User>();
+
+                    return View(user);
+                   
+                }
+            }
+            return RedirectToAction("Index", "Home");
+        }
+
+        public ActionResult Edit(int id)
+        {
+            if (ss.UserLogin != null)
+            {
+                if (ss.UserLogin.RollID == 3)
+                {
+                    var item = db.Users.Find(id);
+                    return View(item);
+
+                }
+            }
+            return RedirectToAction("Index", "Home");
+        }
+
+        [HttpPost]
+        public ActionResult Edit(User u)
+        {
+            var b = db.Rolls.Where(i => i.RollID == u.RollID).FirstOrDefault<Roll>();
+            if (b == null)
+            {
+                ModelState.AddModelError("RollIDError", "Roll ID is not exist");
+                return View(u);
+            }
+            u.ConfirmPassword = u.Password;
+            db.Entry(u).State = System.Data.Entity.EntityState.Modified;
+            db.SaveChanges();
+
+            return RedirectToAction("Index", "User");
+        }
+
+        public ActionResult DeleteUser(int id)
+        {
+            var users = db.Users.Find(id); 
+            users.RollID = 1;
+            users.ConfirmPassword = users.Password;
+            db.SaveChanges();
+
+
+            return View("Index",_GetListActiveRoll());
+  
+        }
+
+        public ActionResult Login()
+        {
+            return View();
+        }
+
+        [HttpPost]
+        public ActionResult Login(User u)
+        {
+
+            if (string.IsNullOrEmpty(u.Username))
+            {
+                ModelState.AddModelError("Username", "Username is required");
+            }
+            if (string.IsNullOrEmpty(u.Password))
+            {
+                
+                    ModelState.AddModelError("Password", "Password is required");
+            }
+                var uLogin = db.Users.Where(p => p.Username.Equals(u.Username) && p.RollID != 0).FirstOrDefault<User>();
+                var pass = db.Users.Where(p => p.Username.Equals(u.Username) && p.Password.Equals(u.Password)).FirstOrDefault<User>();
+                var roll = db.Users.Where(p => p.Username.Equals(u.Username) && (p.RollID == 3 || p.RollID == 4)).FirstOrDefault<User>();
+            
+                if (uLogin != null && pass != null)
+                {
+                    ss.UserLogin = uLogin;
+                    if (roll!=null)
+                    {
+                        return RedirectToAction("Index", "Book");
+                    }
+                    else
+                    {
+                        return RedirectToAction("Index", "Home");
+                    }
+                }
+
+                ModelState.AddModelError("Check", "Wrong Username or Password");
+           
+            return View(u);
+        }
+
+        public ActionResult Register()
+        {
+         return View();
+        }
+
+        [HttpPost]
+        public ActionResult Register(User u)
+        {
+            if (ModelState.IsValid)
+            {
+                var email = u.Email;
+
+                var registeredUser = db.Users.Where(item => item.Email == u.Email).FirstOrDefault<User>();
+
+                if (registeredUser != null)
+                {
+                    registeredUser.Username = u.Username;
+                    registeredUser.Password = u.Password;
+                    registeredUser.ConfirmPassword = u.ConfirmPassword;
+                    registeredUser.Address = u.Address;
+                    registeredUser.FullName = u.FullName;
+                    registeredUser.Phone = u.Phone;
+                    registeredUser.Sex = u.Sex;
+
+                    db.SaveChanges();
+                }
+                else
+                {
+
+                    u.RollID = 2;
+                    db.Users.Add(u);
+                    db.SaveChanges();
+                }
+
+                if (ss.UserLogin != null)
+                {
+                    if (ss.UserLogin.RollID == 3)
+                    {
+
+                        return RedirectToAction("Index");
+                    }
+                }
+
+                return RedirectToAction("Index","Home");
+            }
+
+            return View(u);
+        }
+
+        public ActionResult Logout()
+        {
+            ss.RemoveUserLogin();
+            return RedirectToAction("Index","Home");
+        }
+
+	}
+}
