@@ -8,7 +8,7 @@ namespace BookStore2.Models.EntityModel
     {
         public BookStoreModel():base("BookStoreDBConnectionString")
         {
-            Database.SetInitializer<BookStoreModel>(new DropCreateDatabaseIfModelChanges<BookStoreModel>());
+            Database.SetInitializer<BookStoreModel>(new BookStoreInitializer());
         }
 
         public virtual DbSet<Book> Books { get; set; }
