@@ -2,6 +2,7 @@
 // place of SQL Server. EF's own SQL Server provider builds the manifest and the SQL; this class
 // rewrites the few T-SQL forms SQLite rejects, runs them on SQLite, and creates the database file.
 using System;
+using System.Data;
 using System.Data.Common;
 using System.Data.Entity.Core.Common;
 using System.Data.Entity.Core.Common.CommandTrees;
@@ -42,7 +43,9 @@ namespace BookStore2.Stubs
             var command = new SqliteCommand(ToSqlite(tsql.CommandText));
             foreach (DbParameter p in tsql.Parameters)
             {
-                command.Parameters.Add(new SqliteParameter(p.ParameterName, p.DbType) { Direction = p.Direction, Value = p.Value });
+                // SQLite's binding knows DateTime, not SQL Server's DateTime2.
+                DbType type = p.DbType == DbType.DateTime2 ? DbType.DateTime : p.DbType;
+                command.Parameters.Add(new SqliteParameter(p.ParameterName, type) { Direction = p.Direction, Value = p.Value });
             }
             return CreateCommandDefinition(command);
         }
@@ -146,7 +149,7 @@ namespace BookStore2.Stubs
 
             public override void Opened(DbConnection connection, DbConnectionInterceptionContext interceptionContext)
             {
-                if (connection is SqliteConnection && connection.State == System.Data.ConnectionState.Open)
+                if (connection is SqliteConnection && connection.State == ConnectionState.Open)
                 {
                     var command = connection.CreateCommand();
                     command.CommandText = "PRAGMA foreign_keys = ON";
