@@ -103,6 +103,7 @@ namespace BookStore2.Controllers
             {
                 int ids = us.UserID;
                 us.Phone = phone;
+                us.ConfirmPassword = us.Password;
                 return ids;
             }
         }
