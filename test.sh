@@ -10,6 +10,6 @@ rm -rf "$RUN/site/App_Data" "$RUN/site/obj"
 PORT=${TEST_PORT:-18080}
 PORT=$PORT SITE="$RUN/site" ./start.sh > "$RUN/server.log" 2>&1 &
 SERVER=$!
-trap 'kill $SERVER; wait $SERVER; rm -rf "$RUN"' EXIT
+trap 'status=$?; kill $SERVER; wait $SERVER || true; rm -rf "$RUN"; exit $status' EXIT
 for i in $(seq 60); do curl -s -o /dev/null "http://127.0.0.1:$PORT/" && break; sleep 1; done
 BOOKSTORE_URL="http://127.0.0.1:$PORT/" dotnet test tests/BookStore2.Tests.csproj -nologo
