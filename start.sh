@@ -8,6 +8,7 @@ FCGI_PORT=${FCGI_PORT:-$((PORT + 1000))}
 SITE=$(cd "${SITE:-src}" && pwd)
 dotnet build src/BookStore2.csproj -nologo -v q
 RUN=$(mktemp -d)
+chmod 755 "$RUN"  # nginx workers write their temp files here
 sed -e "s|@PORT@|$PORT|; s|@FCGI_PORT@|$FCGI_PORT|; s|@SITE@|$SITE|; s|@RUN@|$RUN|g" nginx.conf > "$RUN/nginx.conf"
 fastcgi-mono-server4 /applications=/:"$SITE"/ /socket=tcp:127.0.0.1:$FCGI_PORT &
 FCGI=$!

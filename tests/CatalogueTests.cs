@@ -45,7 +45,8 @@ namespace BookStore2.Tests
             {
                 form.Add(new StringContent(value), "book." + field);
             }
-            form.Add(new ByteArrayContent(new byte[] { 0x89, 0x50, 0x4E, 0x47 }), "file", name + ".png");
+            // Larger than nginx keeps in memory, both ways.
+            form.Add(new ByteArrayContent(new byte[100000]), "file", name + ".png");
             admin.Post("Book/Create", form);
             return IdOf(admin, "Book/Index", name);
         }
