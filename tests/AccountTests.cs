@@ -1,4 +1,3 @@
-using System;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -9,7 +8,7 @@ namespace BookStore2.Tests
         // Registers a new member and returns its username (also its password).
         public static string Register(Browser visitor)
         {
-            string name = "u" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string name = CatalogueTests.Unique("u");
             visitor.Post("User/Register", ("FullName", "Test User"), ("Phone", "0123"), ("Username", name),
                 ("Email", name + "@test.local"), ("Address", "1 Test Street"), ("Password", name), ("ConfirmPassword", name));
             return name;
