@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using Xunit;
@@ -27,32 +28,26 @@ namespace BookStore2.Tests
             return admin;
         }
 
-        public string Get(string path)
+        public void Get(string path)
         {
-            return Read(client.GetAsync(path).Result);
+            Read(client.GetAsync(path).Result);
         }
 
-        public string Post(string path, params (string Name, string Value)[] fields)
+        public void Post(string path, params (string Name, string Value)[] fields)
         {
-            var form = new List<KeyValuePair<string, string>>();
-            foreach (var field in fields)
-            {
-                form.Add(new KeyValuePair<string, string>(field.Name, field.Value));
-            }
-            return Read(client.PostAsync(path, new FormUrlEncodedContent(form)).Result);
+            Post(path, new FormUrlEncodedContent(fields.Select(f => new KeyValuePair<string, string>(f.Name, f.Value))));
         }
 
-        public string Post(string path, HttpContent content)
+        public void Post(string path, HttpContent content)
         {
-            return Read(client.PostAsync(path, content).Result);
+            Read(client.PostAsync(path, content).Result);
         }
 
-        private string Read(HttpResponseMessage response)
+        private void Read(HttpResponseMessage response)
         {
             Status = response.StatusCode;
             Url = response.RequestMessage.RequestUri.PathAndQuery;
             Html = WebUtility.HtmlDecode(response.Content.ReadAsStringAsync().Result);
-            return Html;
         }
     }
 }
