@@ -74,9 +74,9 @@ namespace BookStore2.Tests
             admin.Get("Book/Edit/" + id);
             Assert.Contains("name=\"book.Img\" type=\"hidden\" value=\"" + name + ".png\"", admin.Html);
             admin.Post("Book/Edit/" + id, ("book.BookID", id), ("book.Img", name + ".png"), ("book.BookName", name + "x"),
-                ("book.Price", "30"), ("book.Status", "true"), ("book.AuthorID", author), ("book.CategoryID", category));
+                ("book.Price", "30.5"), ("book.Status", "true"), ("book.AuthorID", author), ("book.CategoryID", category));
             Assert.Equal(id, IdOf(admin, "Book/Index", name + "x"));
-            Assert.Matches("<td>" + name + "x</td><td>30</td>", admin.Html);
+            Assert.Matches("<td>" + name + "x</td><td>30.5</td>", admin.Html);
             Assert.Contains("/img/products/" + name + ".png", admin.Html);
             admin.Get("Book/Delete/" + id);
             Assert.Equal("/Book/Index", admin.Url);
@@ -91,6 +91,8 @@ namespace BookStore2.Tests
             Assert.Contains("Author Name must be required", admin.Html);
             admin.Post("Category/Edit/" + CreateCategory(admin, Unique("Category")), ("CategoryName", ""));
             Assert.Contains("Category name must be required", admin.Html);
+            admin.Post("Book/Create", ("book.BookName", Unique("Book")), ("book.Price", "5"));
+            Assert.Contains("Cover is required", admin.Html);
         }
 
         [Fact]
@@ -99,6 +101,35 @@ namespace BookStore2.Tests
             var visitor = new Browser();
             visitor.Get("Book/Index");
             Assert.Equal("/Home/Index", visitor.Url);
+        }
+
+        [Fact]
+        public void VisitorCannotChangeCatalogue()
+        {
+            var admin = Browser.Admin();
+            string author = Unique("Author"), category = Unique("Category"), book = Unique("Book");
+            string authorId = CreateAuthor(admin, author), categoryId = CreateCategory(admin, category);
+            string bookId = CreateBook(admin, book, authorId, categoryId);
+            var visitor = new Browser();
+            var form = new MultipartFormDataContent { { new StringContent(book + "new"), "book.BookName" } };
+            form.Add(new ByteArrayContent(new byte[10]), "file", book + "new.png");
+            visitor.Post("Book/Create", form);
+            visitor.Post("Book/Edit/" + bookId, ("book.BookID", bookId), ("book.Img", book + ".png"), ("book.BookName", book + "x"),
+                ("book.Price", "1"), ("book.AuthorID", authorId), ("book.CategoryID", categoryId));
+            visitor.Get("Book/Delete/" + bookId);
+            visitor.Post("Author/Create", ("AuthorName", author + "new"));
+            visitor.Post("Author/Edit/" + authorId, ("AuthorID", authorId), ("AuthorName", author + "x"));
+            visitor.Get("Author/Delete/" + authorId);
+            visitor.Post("Category/Create", ("CategoryName", category + "new"));
+            visitor.Post("Category/Edit/" + categoryId, ("CategoryID", categoryId), ("CategoryName", category + "x"));
+            visitor.Get("img/products/" + book + "new.png");
+            Assert.Contains("Page not found", visitor.Html);
+            Assert.Equal(bookId, IdOf(admin, "Book/Index", book));
+            Assert.DoesNotContain(book + "new", admin.Html);
+            Assert.Equal(authorId, IdOf(admin, "Author/Index", author));
+            Assert.DoesNotContain(author + "new", admin.Html);
+            Assert.Equal(categoryId, IdOf(admin, "Category/Index", category));
+            Assert.DoesNotContain(category + "new", admin.Html);
         }
     }
 }

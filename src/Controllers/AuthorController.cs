@@ -39,6 +39,10 @@ namespace BookStore2.Controllers
         [HttpPost]
         public ActionResult Create(Author a)
         {
+            if (ss.UserLogin == null || ss.UserLogin.RollID != 3)
+            {
+                return RedirectToAction("Index", "Home");
+            }
             if (a.AuthorName == null)
             {
                 ModelState.AddModelError("Error", "Author Name must be required");
@@ -63,6 +67,10 @@ namespace BookStore2.Controllers
         [HttpPost]
         public ActionResult Edit(Author a)
         {
+            if (ss.UserLogin == null || ss.UserLogin.RollID != 3)
+            {
+                return RedirectToAction("Index", "Home");
+            }
             if (a.AuthorName == null)
             {
                 ModelState.AddModelError("Error", "Author Name must be required");
@@ -74,7 +82,15 @@ namespace BookStore2.Controllers
         }
         public ActionResult Delete(int id)
         {
+            if (ss.UserLogin == null || ss.UserLogin.RollID != 3)
+            {
+                return RedirectToAction("Index", "Home");
+            }
             Author a = db.Authors.Find(id);
+            if (a == null)
+            {
+                return HttpNotFound();
+            }
             db.Authors.Remove(a);
             db.SaveChanges();
             return RedirectToAction("Index");

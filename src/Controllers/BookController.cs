@@ -73,6 +73,15 @@ namespace BookStore2.Controllers
         [HttpPost]
         public ActionResult Create(AdminBookModel books, HttpPostedFileBase file)
         {
+            if (ss.UserLogin == null || ss.UserLogin.RollID != 3)
+            {
+                return RedirectToAction("Index", "Home");
+            }
+            if (file == null)
+            {
+                ModelState.AddModelError("file", "Cover is required");
+                return Create();
+            }
 
             Book book = books.book;
             //  save image
@@ -134,6 +143,10 @@ namespace BookStore2.Controllers
         [HttpPost]
         public ActionResult Edit([Bind(Exclude = "ID")] AdminBookModel books)
         {
+            if (ss.UserLogin == null || ss.UserLogin.RollID != 3)
+            {
+                return RedirectToAction("Index", "Home");
+            }
             Book book = books.book;
             db.Entry(book).State = System.Data.Entity.EntityState.Modified;
             db.SaveChanges();
@@ -143,7 +156,15 @@ namespace BookStore2.Controllers
 
         public ActionResult Delete(int id)
         {
+            if (ss.UserLogin == null || ss.UserLogin.RollID != 3)
+            {
+                return RedirectToAction("Index", "Home");
+            }
             Book book = db.Books.Find(id);
+            if (book == null)
+            {
+                return HttpNotFound();
+            }
             db.Books.Remove(book);
             db.SaveChanges();
             return RedirectToAction("Index");

@@ -38,6 +38,10 @@ namespace BookStore2.Controllers
         [HttpPost]
         public ActionResult Create(Category c)
         {
+            if (ss.UserLogin == null || ss.UserLogin.RollID != 3)
+            {
+                return RedirectToAction("Index", "Home");
+            }
             if (c.CategoryName == null)
             {
                 ModelState.AddModelError("Error", "Category name must be required");
@@ -62,6 +66,10 @@ namespace BookStore2.Controllers
         [HttpPost]
         public ActionResult Edit(Category c)
         {
+            if (ss.UserLogin == null || ss.UserLogin.RollID != 3)
+            {
+                return RedirectToAction("Index", "Home");
+            }
             if (c.CategoryName == null)
             {
                 ModelState.AddModelError("Error", "Category name must be required");
@@ -81,6 +89,10 @@ namespace BookStore2.Controllers
                 if (ss.UserLogin.RollID == 3)
                 {
                     Category c = db.Categories.Find(id);
+                    if (c == null)
+                    {
+                        return HttpNotFound();
+                    }
                     db.Categories.Remove(c);
                     db.SaveChanges();
                     return RedirectToAction("Index");

@@ -11,7 +11,7 @@ namespace BookStore2.Models.EntityModel
         [System.ComponentModel.DataAnnotations.Required]
         public string BookName { get; set; }
 
-        [System.ComponentModel.DataAnnotations.RegularExpression(@"[0-9]+",ErrorMessage="User number only")]
+        [System.ComponentModel.DataAnnotations.RegularExpression(@"[0-9]+(\.[0-9]+)?",ErrorMessage="User number only")]
         [System.ComponentModel.DataAnnotations.Required]
         public Double? Price { get; set; }
         public string Description { get; set; }
