@@ -1,3 +1,4 @@
+using System.Net;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -5,12 +6,13 @@ namespace BookStore2.Tests
 {
     public class AccountTests
     {
-        // Registers a new member and returns its username (also its password).
-        public static string Register(Browser visitor)
+        // Registers a member and returns its username (also its password, unless another is given).
+        public static string Register(Browser visitor, string email = null, string name = null, string password = null)
         {
-            string name = CatalogueTests.Unique("u");
+            name = name ?? CatalogueTests.Unique("u");
             visitor.Post("User/Register", ("FullName", "Test User"), ("Phone", "0123"), ("Username", name),
-                ("Email", name + "@test.local"), ("Address", "1 Test Street"), ("Password", name), ("ConfirmPassword", name));
+                ("Email", email ?? name + "@test.local"), ("Address", "1 Test Street"), ("Password", password ?? name),
+                ("ConfirmPassword", password ?? name));
             return name;
         }
 
@@ -40,6 +42,17 @@ namespace BookStore2.Tests
                 ("Email", "mismatch@test.local"), ("Address", "1 Test Street"), ("Password", "secret"), ("ConfirmPassword", "other"));
             Assert.Equal("/User/Register", visitor.Url);
             Assert.Contains("'ConfirmPassword' and 'Password' do not match.", visitor.Html);
+        }
+
+        [Fact]
+        public void RegisterWithTakenEmailShowsError()
+        {
+            var visitor = new Browser();
+            string name = Register(visitor);
+            Register(visitor, name + "@test.local");
+            Assert.Contains("Email is already registered", visitor.Html);
+            visitor.Post("User/Login", ("Username", name), ("Password", name));
+            Assert.Equal("/Home/Index", visitor.Url);
         }
 
         [Fact]
@@ -85,6 +98,9 @@ namespace BookStore2.Tests
                 ("Email", name + "@test.local"), ("Address", "1 Test Street"), ("Password", name), ("RollID", "99") };
             admin.Post("User/Edit/" + id, fields);
             Assert.Contains("Roll ID is not exist", admin.Html);
+            fields[7] = ("RollID", "3");
+            new Browser().Post("User/Edit/" + id, fields);
+            Assert.Equal("Member", Row(admin, name).Role);
             fields[7] = ("RollID", "4");
             admin.Post("User/Edit/" + id, fields);
             Assert.Equal("/User/Index", admin.Url);
@@ -96,8 +112,15 @@ namespace BookStore2.Tests
         {
             string name = Register(new Browser());
             var admin = Browser.Admin();
+            var visitor = new Browser();
+            visitor.Get("User/DeleteUser/" + Row(admin, name).Id);
+            Assert.Equal("Member", Row(admin, name).Role);
             admin.Get("User/DeleteUser/" + Row(admin, name).Id);
             Assert.Equal("Customer", Row(admin, name).Role);
+            visitor.Post("User/Login", ("Username", name), ("Password", name));
+            Assert.Contains("Wrong Username or Password", visitor.Html);
+            admin.Get("User/DeleteUser/0");
+            Assert.Equal(HttpStatusCode.NotFound, admin.Status);
         }
     }
 }

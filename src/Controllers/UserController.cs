@@ -63,6 +63,10 @@ namespace BookStore2.Controllers
         [HttpPost]
         public ActionResult Edit(User u)
         {
+            if (ss.UserLogin == null || ss.UserLogin.RollID != 3)
+            {
+                return RedirectToAction("Index", "Home");
+            }
             var b = db.Rolls.Where(i => i.RollID == u.RollID).FirstOrDefault<Roll>();
             if (b == null)
             {
@@ -78,7 +82,15 @@ namespace BookStore2.Controllers
 
         public ActionResult DeleteUser(int id)
         {
+            if (ss.UserLogin == null || ss.UserLogin.RollID != 3)
+            {
+                return RedirectToAction("Index", "Home");
+            }
             var users = db.Users.Find(id); 
+            if (users == null)
+            {
+                return HttpNotFound();
+            }
             users.RollID = 1;
             users.ConfirmPassword = users.Password;
             db.SaveChanges();
@@ -106,7 +118,7 @@ namespace BookStore2.Controllers
                 
                     ModelState.AddModelError("Password", "Password is required");
             }
-                var uLogin = db.Users.Where(p => p.Username.Equals(u.Username) && p.RollID != 0).FirstOrDefault<User>();
+                var uLogin = db.Users.Where(p => p.Username.Equals(u.Username) && p.Password.Equals(u.Password) && p.RollID != 0 && p.RollID != 1).FirstOrDefault<User>();
                 var pass = db.Users.Where(p => p.Username.Equals(u.Username) && p.Password.Equals(u.Password)).FirstOrDefault<User>();
                 var roll = db.Users.Where(p => p.Username.Equals(u.Username) && (p.RollID == 3 || p.RollID == 4)).FirstOrDefault<User>();
             
@@ -142,8 +154,15 @@ namespace BookStore2.Controllers
 
                 var registeredUser = db.Users.Where(item => item.Email == u.Email).FirstOrDefault<User>();
 
+                // Only a guest's record from an order (no username, role 1) may be claimed.
+                if (registeredUser != null && (registeredUser.Username != null || registeredUser.RollID != 1))
+                {
+                    ModelState.AddModelError("Email", "Email is already registered");
+                    return View(u);
+                }
                 if (registeredUser != null)
                 {
+                    registeredUser.RollID = 2;
                     registeredUser.Username = u.Username;
                     registeredUser.Password = u.Password;
                     registeredUser.ConfirmPassword = u.ConfirmPassword;
