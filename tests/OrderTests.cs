@@ -14,7 +14,7 @@ namespace BookStore2.Tests
             this.books = books;
         }
 
-        // Places an order of two new books (7 each) and one best seller (11); returns the customer's email.
+        // Places an order of two new books (7.5 each) and one best seller (11); returns the customer's email.
         private string PlaceOrder()
         {
             string email = Unique("buyer") + "@test.local";
@@ -39,7 +39,7 @@ namespace BookStore2.Tests
         public void PlacedOrderIsListed()
         {
             var row = Row(PlaceOrder());
-            Assert.Equal("25", row[2].Value);
+            Assert.Equal("26", row[2].Value);
             Assert.Equal("", row[3].Value);
             Assert.Equal("New", row[4].Value);
         }
@@ -73,6 +73,22 @@ namespace BookStore2.Tests
             admin.Get("Roll/Delete/" + id);
             Assert.Equal("/Roll/Index", admin.Url);
             Assert.DoesNotContain(name, admin.Html);
+        }
+
+        [Fact]
+        public void VisitorCannotChangeOrdersOrRoles()
+        {
+            string email = PlaceOrder(), name = Unique("Role");
+            admin.Post("Roll/Create", ("RollName", name));
+            string id = IdOf(admin, "Roll/Index", name);
+            var visitor = new Browser();
+            visitor.Post("Order/Edit", ("item.Order.OrderID", Row(email)[1].Value), ("item.Order.StatusOrderID", "4"));
+            visitor.Post("Roll/Create", ("RollName", name + "new"));
+            visitor.Post("Roll/Edit/" + id, ("RollID", id), ("RollName", name + "x"));
+            visitor.Get("Roll/Delete/" + id);
+            Assert.Equal("New", Row(email)[4].Value);
+            Assert.Equal(id, IdOf(admin, "Roll/Index", name));
+            Assert.DoesNotContain(name + "new", admin.Html);
         }
 
         [Fact]

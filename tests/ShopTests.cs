@@ -16,7 +16,7 @@ namespace BookStore2.Tests
             var admin = Browser.Admin();
             string author = CreateAuthor(admin, Author);
             NewCategory = CreateCategory(admin, Unique("Category"));
-            NewId = CreateBook(admin, NewBook, author, NewCategory, price: "7", newArrival: true);
+            NewId = CreateBook(admin, NewBook, author, NewCategory, price: "7.5", newArrival: true);
             BestId = CreateBook(admin, BestBook, author, CreateCategory(admin, Unique("Category")), price: "11", bestSeller: true);
         }
     }
@@ -98,7 +98,9 @@ namespace BookStore2.Tests
             visitor.Post("Home/AddToCart", ("quantity", "1"), ("BookDetail.BookID", books.NewId));
             visitor.Post("Home/SaveProduct", ("item.Books.BookID", books.NewId), ("item.Quantity", "5"));
             Assert.Equal(new[] { "5" }, CartQuantities());
-            Assert.Contains("<td>35</td>", visitor.Html);
+            Assert.Contains("<td>37.5</td>", visitor.Html);
+            visitor.Post("Home/SaveProduct", ("item.Books.BookID", books.NewId), ("item.Quantity", "-3"));
+            Assert.Equal(new[] { "1" }, CartQuantities());
             visitor.Get("Home/DeleteProduct/" + books.NewId);
             Assert.Empty(CartQuantities());
         }
@@ -115,16 +117,21 @@ namespace BookStore2.Tests
             var admin = Browser.Admin();
             admin.Get("User/Index");
             Assert.Matches("<td>" + email + @"</td>.*\s*<td>Customer</td>", admin.Html);
+            string name = AccountTests.Register(visitor, email);
+            visitor.Post("User/Login", ("Username", name), ("Password", name));
+            Assert.Equal("/Home/Index", visitor.Url);
         }
 
         [Fact]
         public void MemberOrdersWithItsEmail()
         {
-            string name = AccountTests.Register(visitor);
-            visitor.Post("User/Login", ("Username", name), ("Password", name));
+            // Another member signed up first under the same username, with its own email and password.
+            string name = AccountTests.Register(new Browser());
+            AccountTests.Register(visitor, name + "@test.other", name, "other1");
+            visitor.Post("User/Login", ("Username", name), ("Password", "other1"));
             visitor.Post("Home/AddToCart", ("quantity", "1"), ("BookDetail.BookID", books.BestId));
-            Assert.Contains("name=\"email\" type=\"text\" value=\"" + name + "@test.local\"", visitor.Html);
-            visitor.Post("Home/OrderProduct", ("email", name + "@test.local"), ("txtAddress", "2 Test Street"), ("txtPhone", "999"));
+            Assert.Contains("name=\"email\" type=\"text\" value=\"" + name + "@test.other\"", visitor.Html);
+            visitor.Post("Home/OrderProduct", ("email", name + "@test.other"), ("txtAddress", "2 Test Street"), ("txtPhone", "999"));
             Assert.Contains("Your order has been placed.", visitor.Html);
         }
 

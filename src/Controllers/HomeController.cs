@@ -92,8 +92,8 @@ namespace BookStore2.Controllers
                 u.Email = email;
                 u.Phone = phone;
                 u.RollID = 1;
-                u.Password = "1111";
-                u.ConfirmPassword = "1111";
+                u.Password = Guid.NewGuid().ToString("N").Substring(0, 12);
+                u.ConfirmPassword = u.Password;
                 db.Users.Add(u);
                 db.SaveChanges();
 
@@ -117,19 +117,17 @@ namespace BookStore2.Controllers
                 o.DateOrder = DateTime.Now;
                 o.StatusOrderID = 1;
                 o.ShippingAdress = address;
-                int total = 0;
+                double total = 0;
                 foreach(OrderDetail item in ss.ListOrder)
                 {
                     OrderDetail itemMoney = item;
                     Book bookPrice = db.Books.Where(x => x.BookID == itemMoney.BookID).FirstOrDefault();
-                    total += (int)itemMoney.Quantity * (int)bookPrice.Price;
+                    total += (int)itemMoney.Quantity * (double)bookPrice.Price;
                 }
                 o.Total = total;
                 db.Orders.Add(o);
                 db.SaveChanges();
-                int max = (from or in db.Orders
-                          orderby or.OrderID descending
-                          select or.OrderID).First();
+                int max = o.OrderID;
                 int odID = max;
                 foreach(OrderDetail item in ss.ListOrder)
                 {
@@ -274,8 +272,8 @@ namespace BookStore2.Controllers
 
         public ActionResult DeleteProduct(int id)
         {
-            OrderDetail od = ss.ListOrder.Where(item => item.BookID == id).FirstOrDefault();
-            ss.ListOrder.Remove(od);
+            OrderDetail od = ss.ListOrder?.Where(item => item.BookID == id).FirstOrDefault();
+            ss.ListOrder?.Remove(od);
             return RedirectToAction("ShoppingCart");
         }
 
@@ -283,8 +281,19 @@ namespace BookStore2.Controllers
         {
             int id = int.Parse(colection["item.Books.BookID"]);
             int quantity = int.Parse(colection["item.Quantity"]);
-            OrderDetail od = ss.ListOrder.Where(item => item.Books.BookID == id).FirstOrDefault();
-            od.Quantity = quantity;
+            if (quantity < 2)
+            {
+                quantity = 1;
+            }
+            else if (quantity > 20)
+            {
+                quantity = 20;
+            }
+            OrderDetail od = ss.ListOrder?.Where(item => item.Books.BookID == id).FirstOrDefault();
+            if (od != null)
+            {
+                od.Quantity = quantity;
+            }
             return RedirectToAction("ShoppingCart");
         }
 

@@ -58,6 +58,10 @@ namespace BookStore2.Controllers
         [HttpPost]
         public ActionResult Edit(FormCollection cl)
         {
+            if (ss.UserLogin == null || ss.UserLogin.RollID != 3)
+            {
+                return RedirectToAction("Index", "Home");
+            }
 
             string ordSlt = cl["item.Order.ShipDateOrder"];
             string ordst = cl["item.Order.StatusOrderID"];

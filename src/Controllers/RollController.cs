@@ -45,6 +45,10 @@ namespace BookStore2.Controllers
         [HttpPost]
         public ActionResult Create(Roll r)
         {
+            if (ss.UserLogin == null || ss.UserLogin.RollID != 3)
+            {
+                return RedirectToAction("Index", "Home");
+            }
             if (r.RollName == null)
             {
                 ModelState.AddModelError("Error", "Roll name must be required!");
@@ -74,6 +78,10 @@ namespace BookStore2.Controllers
         [HttpPost]
         public ActionResult Edit(Roll r)
         {
+            if (ss.UserLogin == null || ss.UserLogin.RollID != 3)
+            {
+                return RedirectToAction("Index", "Home");
+            }
 
             if (r.RollName == null)
             {
@@ -96,7 +104,15 @@ namespace BookStore2.Controllers
 
         public ActionResult Delete(int id)
         {
+            if (ss.UserLogin == null || ss.UserLogin.RollID != 3)
+            {
+                return RedirectToAction("Index", "Home");
+            }
             var r = db.Rolls.Find(id);
+            if (r == null)
+            {
+                return HttpNotFound();
+            }
             db.Rolls.Remove(r);
 
             db.SaveChanges();
