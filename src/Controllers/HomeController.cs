@@ -15,18 +15,15 @@ namespace BookStore2.Controllers
         Models.SessionManagement ss = new Models.SessionManagement();
         private List<Book> _ListAllBooks()
         {
-            List<Book> lst = new List<Book>();
             var rs = from pr in db.Books
                      where pr.Status == true
                      select pr;
-            lst = rs.ToList();
-            return lst;
+            return rs.ToList();
         }
         private List<Category> _ListAllCategory()
         {
-            List<Category> lstCat = new List<Category>();
             var rs = from c in db.Categories where c.Status == true select c;
-            lstCat = rs.ToList();
+            List<Category> lstCat = rs.ToList();
             if (ss.UserLogin == null)
             {
                 model.UserLogin = "";
@@ -41,43 +38,35 @@ namespace BookStore2.Controllers
 
         private List<Book> _ListBooksBestSeller()
         {
-            List<Book> lstBookSeller = new List<Book>();
             var rs = from pr in db.Books
                      where pr.Status == true && pr.BestSeller == true
                      select pr;
-            lstBookSeller = rs.ToList();
-            return lstBookSeller;
+            return rs.ToList();
         }
 
         private List<Book> _ListNewBooks()
         {
-            List<Book> lstBookNew = new List<Book>();
             var rs = from pr in db.Books
                      where pr.Status == true && pr.NewArrival == true
                      select pr;
-            lstBookNew = rs.ToList();
-            return lstBookNew;
+            return rs.ToList();
         }
 
         private List<Book> _ListBooksByCategory(int id)
         {
-            List<Book> lstBook = new List<Book>();
             var rs = from cat in db.Categories
                      from b in db.Books
                      where cat.CategoryID == id && b.Categories.CategoryID == cat.CategoryID
                      select b;
-            lstBook = rs.ToList();
-            return lstBook;
+            return rs.ToList();
         }
 
         private Book _ProductDetail(int id)
         {
-            Book bok = (from b in db.Books
+            Book book = (from b in db.Books
                         where b.BookID == id
                         select b).FirstOrDefault();
-            Book CategoryDetail = new Book();
-            CategoryDetail = bok;
-            return bok;
+            return book;
         }
 
         private int _RegistedMailUser(string email, string address, string phone)
@@ -101,10 +90,9 @@ namespace BookStore2.Controllers
             }
             else
             {
-                int ids = us.UserID;
                 us.Phone = phone;
                 us.ConfirmPassword = us.Password;
-                return ids;
+                return us.UserID;
             }
         }
 
@@ -120,22 +108,18 @@ namespace BookStore2.Controllers
                 double total = 0;
                 foreach(OrderDetail item in ss.ListOrder)
                 {
-                    OrderDetail itemMoney = item;
-                    Book bookPrice = db.Books.Where(x => x.BookID == itemMoney.BookID).FirstOrDefault();
-                    total += (int)itemMoney.Quantity * (double)bookPrice.Price;
+                    Book bookPrice = db.Books.Where(x => x.BookID == item.BookID).FirstOrDefault();
+                    total += (int)item.Quantity * (double)bookPrice.Price;
                 }
                 o.Total = total;
                 db.Orders.Add(o);
                 db.SaveChanges();
-                int max = o.OrderID;
-                int odID = max;
                 foreach(OrderDetail item in ss.ListOrder)
                 {
-                    OrderDetail itemOrder = item;
-                    itemOrder.OrderID = odID;
-                    itemOrder.Books = null;
-                    itemOrder.Order = null;
-                    db.OrderDetails.Add(itemOrder);
+                    item.OrderID = o.OrderID;
+                    item.Books = null;
+                    item.Order = null;
+                    db.OrderDetails.Add(item);
                     db.SaveChanges();
                 }
             }
@@ -180,7 +164,6 @@ namespace BookStore2.Controllers
         public ActionResult ShoppingCart()
         {
             model.ListCategories = _ListAllCategory();
-            ss = new Models.SessionManagement();
             List<OrderDetail> ls = new List<OrderDetail>();
             if(ss.ListOrder != null)
             {
@@ -277,10 +260,10 @@ namespace BookStore2.Controllers
             return RedirectToAction("ShoppingCart");
         }
 
-        public ActionResult SaveProduct(FormCollection colection)
+        public ActionResult SaveProduct(FormCollection collection)
         {
-            int id = int.Parse(colection["item.Books.BookID"]);
-            int quantity = int.Parse(colection["item.Quantity"]);
+            int id = int.Parse(collection["item.Books.BookID"]);
+            int quantity = int.Parse(collection["item.Quantity"]);
             if (quantity < 2)
             {
                 quantity = 1;
@@ -300,15 +283,13 @@ namespace BookStore2.Controllers
         public ActionResult SearchBook(String textsearch)
         {
             model.ListCategories = _ListAllCategory();
-            List<Book> lstBook = new List<Book>();
             var rs = from b in db.Books
                      where b.BookName.Contains(textsearch)
                      || b.Description.Contains(textsearch)
                      || b.Authors.AuthorName.Contains(textsearch)
                      || b.Authors.Description.Contains(textsearch)
                      select b;
-            lstBook = rs.ToList();
-            model.ListBooks = lstBook;              
+            model.ListBooks = rs.ToList();              
             return View("Index", model);
         }
 
