@@ -12,8 +12,8 @@ namespace BookStore2.Controllers
 {
     public class BookController : Controller
     {
-        private IndexModel idex = new IndexModel();
-        private AdminBookModel cb = new AdminBookModel();
+        private IndexModel indexModel = new IndexModel();
+        private AdminBookModel bookModel = new AdminBookModel();
         private BookStoreModel db = new BookStoreModel();
         SessionManagement ss = new SessionManagement();
         // GET: Book
@@ -30,16 +30,13 @@ namespace BookStore2.Controllers
         }
         public Book ProductDetail(int id)
         {
-            Book book;
-            book = db.Books.Where(b => b.BookID == id).FirstOrDefault();
-            Book book2 = new Book();
-            book2 = book;
+            Book book = db.Books.Where(b => b.BookID == id).FirstOrDefault();
             return book;
         }
         public ActionResult Details(int id)
         {
-            idex.BookDetail = ProductDetail(id);
-            return View(idex);
+            indexModel.BookDetail = ProductDetail(id);
+            return View(indexModel);
         }
         public ActionResult Create()
         {
@@ -53,12 +50,12 @@ namespace BookStore2.Controllers
                                             .Where(a => a.Status == true).ToList();
                     AdminBookModel listauthorcategory = new AdminBookModel
                     {
-                        _Authors = author.Select(x => new SelectListItem
+                        Authors = author.Select(x => new SelectListItem
                         {
                             Value = x.AuthorID.ToString(),
                             Text = x.AuthorName,
                         }),
-                        _Categories = category.Select(x => new SelectListItem
+                        Categories = category.Select(x => new SelectListItem
                         {
                             Value = x.CategoryID.ToString(),
                             Text = x.CategoryName,
@@ -71,7 +68,7 @@ namespace BookStore2.Controllers
         }
 
         [HttpPost]
-        public ActionResult Create(AdminBookModel books, HttpPostedFileBase file)
+        public ActionResult Create(AdminBookModel model, HttpPostedFileBase file)
         {
             if (ss.UserLogin == null || ss.UserLogin.RollID != 3)
             {
@@ -83,12 +80,12 @@ namespace BookStore2.Controllers
                 return Create();
             }
 
-            Book book = books.book;
+            Book book = model.book;
             //  save image
             var fileName = Path.GetFileName(file.FileName);
-            books.book.Img = fileName;
-            string _path = Path.Combine(Server.MapPath("~/img/products"), fileName);
-            file.SaveAs(_path);
+            book.Img = fileName;
+            string path = Path.Combine(Server.MapPath("~/img/products"), fileName);
+            file.SaveAs(path);
 
             db.Books.Add(book);
             db.SaveChanges();
@@ -126,28 +123,24 @@ namespace BookStore2.Controllers
             {
                 if (ss.UserLogin.RollID == 3)
                 {
-                    cb.book = db.Books.Find(id);
-                    List<Category> category = db.Categories
-                                         .Where(c => c.Status == true).ToList();
-                    List<Author> author = db.Authors
-                                            .Where(a => a.Status == true).ToList();
-                    cb._Authors = GetAuthor(cb.book.AuthorID);
-                    cb._Categories = GetCategory(cb.book.CategoryID);
+                    bookModel.book = db.Books.Find(id);
+                    bookModel.Authors = GetAuthor(bookModel.book.AuthorID);
+                    bookModel.Categories = GetCategory(bookModel.book.CategoryID);
 
-                    return View(cb);
+                    return View(bookModel);
                 }
             }
             return RedirectToAction("Index", "Home");
         }
 
         [HttpPost]
-        public ActionResult Edit([Bind(Exclude = "ID")] AdminBookModel books)
+        public ActionResult Edit([Bind(Exclude = "ID")] AdminBookModel model)
         {
             if (ss.UserLogin == null || ss.UserLogin.RollID != 3)
             {
                 return RedirectToAction("Index", "Home");
             }
-            Book book = books.book;
+            Book book = model.book;
             db.Entry(book).State = System.Data.Entity.EntityState.Modified;
             db.SaveChanges();
             return RedirectToAction("Index");

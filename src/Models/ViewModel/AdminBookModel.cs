@@ -12,8 +12,8 @@ namespace BookStore2.Models.ViewModel
     {
         #region get/set
         public Book book { get; set; }
-        public IEnumerable<SelectListItem> _Categories { get; set; }
-        public IEnumerable<SelectListItem> _Authors { get; set; }
+        public IEnumerable<SelectListItem> Categories { get; set; }
+        public IEnumerable<SelectListItem> Authors { get; set; }
         #endregion
     }
 }
