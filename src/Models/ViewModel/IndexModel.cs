@@ -16,26 +16,23 @@ namespace BookStore2.Models.ViewModel
             // Reads the cart straight from session on every access, so it needs a live request.
             get
             {
-                SessionManagement _sess = new SessionManagement();
-                if (_sess.ListOrder == null)
+                SessionManagement session = new SessionManagement();
+                if (session.ListOrder == null)
                 {
                     // No cart yet counts as zero items.
                     return 0;
                 }
                 else
                 {
-                    double _OrderCount = 0;
-                    double _DetailQuantity;
+                    double count = 0;
 
                     // Sums quantities, not lines: two lines of 3 and 1 give 4.
-                    foreach (OrderDetail Pro in _sess.ListOrder)
+                    foreach (OrderDetail line in session.ListOrder)
                     {
                         // Throws if a cart line has no quantity.
-                        _DetailQuantity = Pro.Quantity.Value;
-
-                        _OrderCount += _DetailQuantity;
+                        count += line.Quantity.Value;
                     }
-                    return _OrderCount;
+                    return count;
                 }
             }
         }
