@@ -17,7 +17,7 @@ namespace BookStore2.Controllers
         public IEnumerable<SelectListItem> GetStatusOrder(int id)
         {
             IEnumerable<StatusOrder> selectStatus = (from a in db.StatusOrders select a).ToList();
-            return selectStatus.OrderBy(author => author.StatusOrderID)
+            return selectStatus.OrderBy(status => status.StatusOrderID)
                 .Select(
                     status =>
                     new SelectListItem()
@@ -28,7 +28,7 @@ namespace BookStore2.Controllers
                     });
 
         }
-        AdminOrderModel odm = new AdminOrderModel();
+        AdminOrderModel model = new AdminOrderModel();
 
          BookStoreModel db = new BookStoreModel();
        SessionManagement ss = new SessionManagement();
@@ -39,17 +39,17 @@ namespace BookStore2.Controllers
             {
                 if (ss.UserLogin.RollID == 3)
                 {
-                    var item = (from a in db.Orders select a).ToList();
-                    odm.OrdComplex = new List<BookStore2.Models.ViewModel.OrderComplex>();
-                    foreach (var items in item)
+                    var orders = (from a in db.Orders select a).ToList();
+                    model.OrdComplex = new List<OrderComplex>();
+                    foreach (var order in orders)
                     {
                         var ordercomplex = new OrderComplex();
-                        ordercomplex.Order = items;
-                        ordercomplex.SlOrderStatus = this.GetStatusOrder(items.StatusOrderID.Value);
+                        ordercomplex.Order = order;
+                        ordercomplex.SlOrderStatus = this.GetStatusOrder(order.StatusOrderID.Value);
 
-                        odm.OrdComplex.Add(ordercomplex);
+                        model.OrdComplex.Add(ordercomplex);
                     }
-                    return View(odm);
+                    return View(model);
                 }
             }
             return RedirectToAction("Index", "Home");
@@ -63,12 +63,10 @@ namespace BookStore2.Controllers
                 return RedirectToAction("Index", "Home");
             }
 
-            string ordSlt = cl["item.Order.ShipDateOrder"];
             string ordst = cl["item.Order.StatusOrderID"];
             string ordid = cl["item.Order.OrderID"];
 
-            var order = db.Orders;
-            foreach (var item in order)
+            foreach (var item in db.Orders)
             {
                 if (ordid == item.OrderID.ToString())
                 {
@@ -91,16 +89,15 @@ namespace BookStore2.Controllers
             {
                 if (ss.UserLogin.RollID == 3)
                 {
-                    var item = new List<OrderDetail>();
-                    var items = db.OrderDetails;
-                    foreach (var a in items)
+                    var details = new List<OrderDetail>();
+                    foreach (var a in db.OrderDetails)
                     {
                         if (a.OrderID == id)
                         {
-                            item.Add(a);
+                            details.Add(a);
                         }
                     }
-                    return View(item);
+                    return View(details);
                 }
             }
             return RedirectToAction("Index", "Home");

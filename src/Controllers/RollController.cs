@@ -23,8 +23,8 @@ namespace BookStore2.Controllers
             {
                 if (ss.UserLogin.RollID == 3)
                 {
-                    var roll = db.Rolls.ToList<Roll>();
-                    return View(roll);
+                    var rolls = db.Rolls.ToList<Roll>();
+                    return View(rolls);
                 }
             }
             return RedirectToAction("Index", "Home");

@@ -16,7 +16,7 @@ namespace BookStore2.Controllers
         SessionManagement ss = new SessionManagement();
         BookStoreModel db = new BookStoreModel();
 
-        private List<User> _GetListActiveRoll()
+        private List<User> _ListAllUsers()
         {
             var query = from u in db.Users select u ;
 
@@ -35,11 +35,9 @@ namespace BookStore2.Controllers
 
 
                     var query = from u in db.Users select u;
-                    List<User> user = new List<User>();
+                    List<User> users = query.ToList<User>();
 
-                    user = query.ToList<User>();
-
-                    return View(user);
+                    return View(users);
                    
                 }
             }
@@ -67,8 +65,8 @@ namespace BookStore2.Controllers
             {
                 return RedirectToAction("Index", "Home");
             }
-            var b = db.Rolls.Where(i => i.RollID == u.RollID).FirstOrDefault<Roll>();
-            if (b == null)
+            var roll = db.Rolls.Where(i => i.RollID == u.RollID).FirstOrDefault<Roll>();
+            if (roll == null)
             {
                 ModelState.AddModelError("RollIDError", "Roll ID is not exist");
                 return View(u);
@@ -86,17 +84,17 @@ namespace BookStore2.Controllers
             {
                 return RedirectToAction("Index", "Home");
             }
-            var users = db.Users.Find(id); 
-            if (users == null)
+            var user = db.Users.Find(id); 
+            if (user == null)
             {
                 return HttpNotFound();
             }
-            users.RollID = 1;
-            users.ConfirmPassword = users.Password;
+            user.RollID = 1;
+            user.ConfirmPassword = user.Password;
             db.SaveChanges();
 
 
-            return View("Index",_GetListActiveRoll());
+            return View("Index",_ListAllUsers());
   
         }
 
@@ -119,13 +117,12 @@ namespace BookStore2.Controllers
                     ModelState.AddModelError("Password", "Password is required");
             }
                 var uLogin = db.Users.Where(p => p.Username.Equals(u.Username) && p.Password.Equals(u.Password) && p.RollID != 0 && p.RollID != 1).FirstOrDefault<User>();
-                var pass = db.Users.Where(p => p.Username.Equals(u.Username) && p.Password.Equals(u.Password)).FirstOrDefault<User>();
-                var roll = db.Users.Where(p => p.Username.Equals(u.Username) && (p.RollID == 3 || p.RollID == 4)).FirstOrDefault<User>();
+                var staff = db.Users.Where(p => p.Username.Equals(u.Username) && (p.RollID == 3 || p.RollID == 4)).FirstOrDefault<User>();
             
-                if (uLogin != null && pass != null)
+                if (uLogin != null)
                 {
                     ss.UserLogin = uLogin;
-                    if (roll!=null)
+                    if (staff!=null)
                     {
                         return RedirectToAction("Index", "Book");
                     }
@@ -150,8 +147,6 @@ namespace BookStore2.Controllers
         {
             if (ModelState.IsValid)
             {
-                var email = u.Email;
-
                 var registeredUser = db.Users.Where(item => item.Email == u.Email).FirstOrDefault<User>();
 
                 // Only a guest's record from an order (no username, role 1) may be claimed.
