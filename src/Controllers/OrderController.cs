@@ -63,14 +63,14 @@ namespace BookStore2.Controllers
                 return RedirectToAction("Index", "Home");
             }
 
-            string ordst = cl["item.Order.StatusOrderID"];
-            string ordid = cl["item.Order.OrderID"];
+            string statusId = cl["item.Order.StatusOrderID"];
+            string orderId = cl["item.Order.OrderID"];
 
             foreach (var item in db.Orders)
             {
-                if (ordid == item.OrderID.ToString())
+                if (orderId == item.OrderID.ToString())
                 {
-                    item.StatusOrderID = Convert.ToInt32(ordst);
+                    item.StatusOrderID = Convert.ToInt32(statusId);
                     if (item.StatusOrderID == 4)
                     {
                         item.ShipDateOrder = DateTime.Now.ToLocalTime();
