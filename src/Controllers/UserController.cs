@@ -34,10 +34,7 @@ namespace BookStore2.Controllers
                 {
 
 
-                    var query = from u in db.Users select u;
-                    List<User> users = query.ToList<User>();
-
-                    return View(users);
+                    return View(_ListAllUsers());
                    
                 }
             }
